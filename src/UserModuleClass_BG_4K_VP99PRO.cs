@@ -190,8 +190,8 @@ object OUTPUT_OnChange_4( object __EventInfo__ )
             // in LogosSplusInitialize.
             IX = (ushort) ( Functions.GetLastModifiedArrayIndex( __args__ )  ) ; 
             __context__.SourceCodeLine = 220;
-            // Both index 1 and index 2 map to out0. From index 3 upward the output number is IX -
-            // 1, so index 9 sends out8.
+            // Index 1 maps to out0. Every other index sends out(IX - 1), so index 2 sends out1 and
+            // index 9 sends out8.
             if ( Functions.TestForTrue  ( ( Functions.BoolToInt ( IX == 1 ))  ) ) 
                 {
                 __context__.SourceCodeLine = 220;
