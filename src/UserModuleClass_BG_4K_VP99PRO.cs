@@ -67,14 +67,12 @@ namespace UserModule_BG_4K_VP99PRO
                 
                 
                 __context__.SourceCodeLine = 171;
-                CURRENT_VIDEO  .UpdateValue ( CURRENT_VIDEO + RX_MATRIX  ) ; 
-                __context__.SourceCodeLine = 172;
                 Functions.Delay (  (int) ( 150 ) ) ; 
+                __context__.SourceCodeLine = 172;
+                CURRENT_VIDEO  .UpdateValue ( CURRENT_VIDEO + RX_MATRIX  ) ; 
                 __context__.SourceCodeLine = 173;
-                // The 150 ms delay before this lets more of the reply arrive in RX_MATRIX, but
-                // CURRENT_VIDEO is a local copy taken before the delay, so it holds only what had
-                // arrived when the handler started. Find returns the 1-based position of "Output",
-                // or 0 when it is absent.
+                // The 150 ms delay before the copy lets the rest of the reply arrive in RX_MATRIX.
+                // Find returns the 1-based position of "Output", or 0 when it is absent.
                 VIDEO_POS = (ushort) ( Functions.Find( "Output" , CURRENT_VIDEO ) ) ; 
                 __context__.SourceCodeLine = 174;
                 // Takes at most 100 characters starting at "Output". For example, with "Output" at

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Threading;
 using Crestron.SimplSharp;
 using UserModule_BG_4K_VP99PRO;
 using Xunit;
@@ -58,5 +60,17 @@ public class JobTests
         Assert.Equal(("Output 3 " + tail).Substring(0, 100), Receive("\r\nVideo Output 3 " + tail));
         Assert.Equal("", Receive("Command error\r\n"));
         Assert.Equal("Output 2 ok", Receive("Output 2 ok"));
+
+        // The second piece of a reply arrives during the handler's 150 ms delay.
+        List<string> sent = new List<string>();
+        module.m_StringOutputList[1].Updated += value => { lock (sent) sent.Add(value); };
+        Thread first = new Thread(() => module.m_StringInputList[0].Receive("\r\nVideo Out"));
+        first.Start();
+        while (module.m_StringInputList[0].ToString() == "")
+            Thread.Yield();
+        Thread.Sleep(50);
+        module.m_StringInputList[0].Receive("put 4 from input 2");
+        first.Join();
+        Assert.Equal("Output 4 from input 2", sent[0]);
     }
 }
