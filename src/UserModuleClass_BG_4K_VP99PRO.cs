@@ -67,7 +67,7 @@ namespace UserModule_BG_4K_VP99PRO
                 
                 
                 __context__.SourceCodeLine = 171;
-                Functions.Delay (  (int) ( 150 ) ) ; 
+                Functions.Delay ( 150 ) ; 
                 __context__.SourceCodeLine = 172;
                 CURRENT_VIDEO  .UpdateValue ( CURRENT_VIDEO + RX_MATRIX  ) ; 
                 __context__.SourceCodeLine = 173;
@@ -78,7 +78,7 @@ namespace UserModule_BG_4K_VP99PRO
                 // Takes at most 100 characters starting at "Output". For example, with "Output" at
                 // position 12, characters 12 to 111 are passed on. A reply shorter than that
                 // yields only what remains.
-                RX_DATA  .UpdateValue ( Functions.Mid ( CURRENT_VIDEO ,  (int) ( VIDEO_POS ) ,  (int) ( 100 ) )  ) ; 
+                RX_DATA  .UpdateValue ( Functions.Mid ( CURRENT_VIDEO , VIDEO_POS , 100 )  ) ; 
                 __context__.SourceCodeLine = 176;
                 TO_SIO  .UpdateValue ( RX_DATA  ) ; 
                 __context__.SourceCodeLine = 178;
@@ -108,7 +108,7 @@ namespace UserModule_BG_4K_VP99PRO
             
             __context__.SourceCodeLine = 190;
             // Example: a value of 5 produces "#preset mode5 exe=0".
-            MakeString ( PRESET , "{0:d}", (ushort)CLEAR_PRESET_MODE .UshortValue ) ; 
+            MakeString ( PRESET , "{0:d}", CLEAR_PRESET_MODE .UshortValue ) ; 
             __context__.SourceCodeLine = 191;
             TX_MATRIX  .UpdateValue ( "#preset mode" + PRESET + " exe=0"  ) ; 
             
@@ -132,7 +132,7 @@ object STORE_PRESET_MODE_OnChange_2( object __EventInfo__ )
             
             
             __context__.SourceCodeLine = 201;
-            MakeString ( PRESET , "{0:d}", (ushort)STORE_PRESET_MODE .UshortValue ) ; 
+            MakeString ( PRESET , "{0:d}", STORE_PRESET_MODE .UshortValue ) ; 
             __context__.SourceCodeLine = 202;
             TX_MATRIX  .UpdateValue ( "#preset mode" + PRESET + " exe=1"  ) ; 
             
@@ -156,7 +156,7 @@ object RECALL_PRESET_MODE_OnChange_3( object __EventInfo__ )
             
             
             __context__.SourceCodeLine = 211;
-            MakeString ( PRESET , "{0:d}", (ushort)RECALL_PRESET_MODE .UshortValue ) ; 
+            MakeString ( PRESET , "{0:d}", RECALL_PRESET_MODE .UshortValue ) ; 
             __context__.SourceCodeLine = 212;
             TX_MATRIX  .UpdateValue ( "#preset mode" + PRESET + " exe=2"  ) ; 
             
@@ -199,7 +199,7 @@ object OUTPUT_OnChange_4( object __EventInfo__ )
             else 
                 {
                 __context__.SourceCodeLine = 221;
-                TO  .UpdateValue ( Functions.ItoA (  (int) ( (IX - 1) ) )  ) ; 
+                TO  .UpdateValue ( Functions.ItoA ( IX - 1 )  ) ; 
                 }
             
             __context__.SourceCodeLine = 222;
@@ -209,7 +209,7 @@ object OUTPUT_OnChange_4( object __EventInfo__ )
             if ( Functions.TestForTrue  ( ( Functions.BoolToInt ( (OUTPUT[ IX ] .UshortValue) < 1 ))  ) ) 
                 {
                 __context__.SourceCodeLine = 222;
-                TI  .UpdateValue ( "0" + Functions.ItoA (  (int) ( OUTPUT[ IX ] .UshortValue ) )  ) ; 
+                TI  .UpdateValue ( "0" + Functions.ItoA ( OUTPUT[ IX ] .UshortValue )  ) ; 
                 }
             
             else 
@@ -227,7 +227,7 @@ object OUTPUT_OnChange_4( object __EventInfo__ )
                 else 
                     {
                     __context__.SourceCodeLine = 224;
-                    TI  .UpdateValue ( Functions.ItoA (  (int) ( OUTPUT[ IX ] .UshortValue ) )  ) ; 
+                    TI  .UpdateValue ( Functions.ItoA ( OUTPUT[ IX ] .UshortValue )  ) ; 
                     }
                 
                 }
@@ -256,7 +256,7 @@ object ALL_OUTPUT_OnChange_5( object __EventInfo__ )
             
             
             __context__.SourceCodeLine = 234;
-            MakeString ( INPUT , "{0:d}", (ushort)ALL_OUTPUT .UshortValue ) ; 
+            MakeString ( INPUT , "{0:d}", ALL_OUTPUT .UshortValue ) ; 
             __context__.SourceCodeLine = 235;
             // out255 addresses every output at once. INPUT holds one character, so only
             // single-digit input numbers fit whole.
