@@ -215,7 +215,7 @@ object OUTPUT_OnChange_4( object __EventInfo__ )
             else 
                 {
                 __context__.SourceCodeLine = 223;
-                // An input value of 9 is sent as matrix=0. Values from 2 to 8 go out as their own
+                // An input value of 9 is sent as matrix=0. Values from 1 to 8 go out as their own
                 // digit. Values of 10 and above have two digits, which exceeds TI's one-character
                 // capacity.
                 if ( Functions.TestForTrue  ( ( Functions.BoolToInt (OUTPUT[ IX ] .UshortValue == 9))  ) ) 
@@ -314,7 +314,6 @@ public override void LogosSplusInitialize()
         
         
         // Inputs must be created and registered above before their handlers can be attached here.
-        // The false argument is passed the same way for every handler.
         RX_MATRIX.OnSerialChange.Add( new InputChangeHandlerWrapper( RX_MATRIX_OnChange_0, false ) );
         CLEAR_PRESET_MODE.OnAnalogChange.Add( new InputChangeHandlerWrapper( CLEAR_PRESET_MODE_OnChange_1, false ) );
         STORE_PRESET_MODE.OnAnalogChange.Add( new InputChangeHandlerWrapper( STORE_PRESET_MODE_OnChange_2, false ) );
